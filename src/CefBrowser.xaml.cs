@@ -85,7 +85,7 @@ namespace CefSharpWeb
         private void ShowLoading(bool ifShowLoading)
         {
             LodingImage.Visibility = ifShowLoading ? Visibility.Visible : Visibility.Collapsed;
-            if (LodingImage.Visibility == Visibility)
+            if (LodingImage.Visibility == Visibility.Visible)
             {
                 if (loadingStory == null)
                 {
@@ -158,7 +158,7 @@ namespace CefSharpWeb
                     ShowLoading(ifShowLoading);
                     HideLoading();
                 }
-                else if (LodingImage.Visibility == Visibility)
+                else if (LodingImage.Visibility == Visibility.Visible)
                 {
                     Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {

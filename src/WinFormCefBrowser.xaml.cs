@@ -60,17 +60,18 @@ namespace CefSharpWeb
                 // The WinForms browser is hosted as a child window, so it draws above WPF content
                 // in this grid.
                 host.Child = browser;
+                // A rebuild while the control is on screen gets no new Loaded event, so the
+                // spinner is hidden at once; the handler is kept to one subscription.
+                Loaded -= WebBrowser_Loaded;
                 Loaded += WebBrowser_Loaded;
+                if (IsLoaded) { HideLoading(); }
             }
         }
 
         private void ShowLoading(bool ifShowLoading)
         {
             LodingImage.Visibility = ifShowLoading ? Visibility.Visible : Visibility.Collapsed;
-            // Compares against the control's own Visibility, so the spinner animates only when the
-            // image and the control agree, which with a visible control means the spinner was
-            // requested.
-            if (LodingImage.Visibility== Visibility)
+            if (LodingImage.Visibility== Visibility.Visible)
             {
                 if (loadingStory == null)
                 {
@@ -174,7 +175,7 @@ namespace CefSharpWeb
                     ShowLoading(ifShowLoading);
                     HideLoading();
                 }
-                else if (LodingImage.Visibility == Visibility)
+                else if (LodingImage.Visibility == Visibility.Visible)
                 {
                     Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     { 
