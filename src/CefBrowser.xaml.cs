@@ -92,12 +92,12 @@ namespace CefSharpWeb
                     loadingStory = new Storyboard();
                     loadingStory.RepeatBehavior = RepeatBehavior.Forever;
                     loadingStory.FillBehavior = FillBehavior.Stop;
-                    DoubleAnimation ds = new DoubleAnimation();
-                    loadingStory.Children.Add(ds);
-                    Storyboard.SetTargetProperty(ds, new PropertyPath("RenderTransform.Angle"));
-                    ds.Duration = new Duration((TimeSpan.FromSeconds(1)));
-                    ds.From = 0;
-                    ds.To = 360;
+                    DoubleAnimation animation = new DoubleAnimation();
+                    loadingStory.Children.Add(animation);
+                    Storyboard.SetTargetProperty(animation, new PropertyPath("RenderTransform.Angle"));
+                    animation.Duration = new Duration((TimeSpan.FromSeconds(1)));
+                    animation.From = 0;
+                    animation.To = 360;
                 }
                 loadingStory.Begin(LodingImage, true);
             }
@@ -227,9 +227,9 @@ namespace CefSharpWeb
         {
             try
             {
-                var getTitle = browser?.GetBrowser()?.MainFrame.EvaluateScriptAsync(code, scriptUrl, startLine);
-                getTitle.Wait();
-                return getTitle.Result.Result;
+                var evaluation = browser?.GetBrowser()?.MainFrame.EvaluateScriptAsync(code, scriptUrl, startLine);
+                evaluation.Wait();
+                return evaluation.Result.Result;
             }
             catch
             {

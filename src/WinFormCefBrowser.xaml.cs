@@ -80,12 +80,12 @@ namespace CefSharpWeb
                     // FillBehavior.Stop resets the angle to its base value once the storyboard is
                     // stopped.
                     loadingStory.FillBehavior = FillBehavior.Stop;
-                    DoubleAnimation ds = new DoubleAnimation();
-                    loadingStory.Children.Add(ds);
-                    Storyboard.SetTargetProperty(ds, new PropertyPath("RenderTransform.Angle"));
-                    ds.Duration = new Duration((TimeSpan.FromSeconds(1)));
-                    ds.From = 0;
-                    ds.To = 360;
+                    DoubleAnimation animation = new DoubleAnimation();
+                    loadingStory.Children.Add(animation);
+                    Storyboard.SetTargetProperty(animation, new PropertyPath("RenderTransform.Angle"));
+                    animation.Duration = new Duration((TimeSpan.FromSeconds(1)));
+                    animation.From = 0;
+                    animation.To = 360;
                 }
                 // The second argument marks the storyboard controllable, which Stop later
                 // requires.
@@ -251,9 +251,9 @@ namespace CefSharpWeb
         {
             try
             {
-                var getTitle = browser?.GetBrowser()?.MainFrame.EvaluateScriptAsync(code, scriptUrl, startLine);
-                getTitle.Wait();
-                return getTitle.Result.Result;
+                var evaluation = browser?.GetBrowser()?.MainFrame.EvaluateScriptAsync(code, scriptUrl, startLine);
+                evaluation.Wait();
+                return evaluation.Result.Result;
             }
             catch
             {
