@@ -3,8 +3,6 @@ using CefSharp.JavascriptBinding;
 using CefSharp.WinForms;
 using System;
 using System.Collections.Generic;
-using System.Linq;
-using System.Security.Principal;
 using System.Timers;
 using System.Windows;
 using System.Windows.Controls;
@@ -83,7 +81,7 @@ namespace CefSharpWeb
                     DoubleAnimation animation = new DoubleAnimation();
                     loadingStory.Children.Add(animation);
                     Storyboard.SetTargetProperty(animation, new PropertyPath("RenderTransform.Angle"));
-                    animation.Duration = new Duration((TimeSpan.FromSeconds(1)));
+                    animation.Duration = new Duration(TimeSpan.FromSeconds(1));
                     animation.From = 0;
                     animation.To = 360;
                 }
